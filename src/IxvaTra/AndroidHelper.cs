@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace IxvaTra
+{
+    public class AndroidHelper
+    {
+        public const string UnityClassName = "com.unity3d.player.UnityPlayer";
+        public const string UnityObjectName = "currentActivity";
+
+        /// <summary>
+        /// Reads the static currentActivity field of the UnityPlayer Java class. This only works in
+        /// an Android player, where that class exists.
+        /// </summary>
+        public static AndroidJavaObject GetUnityActivity()
+        {
+            // Android：unity的主Activity
+            return AndroidHelper.GetJavaObject(AndroidHelper.GetJavaClass(AndroidHelper.UnityClassName), AndroidHelper.UnityObjectName);
+        }
+        public static AndroidJavaClass GetJavaClass(string className)
+        {
+            var jc = new AndroidJavaClass(className);
+            return jc;
+        }
+        public static AndroidJavaObject GetJavaObject(AndroidJavaClass jc, string objectName)
+        {
+            // GetStatic reads a static Java field by name, so objectName must match the Java field
+            // exactly.
+            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>(objectName);    // java对象
+            return jo;
+        }
+    }
+}

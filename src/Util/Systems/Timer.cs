@@ -1,0 +1,98 @@
+using System;
+using System.Timers;
+using UnityEngine;
+using Util.Interface;
+
+namespace Util.Systems
+{
+    /// <summary>
+    /// Elapsed is raised on a thread-pool thread, so EventTimeIsOut handlers run off the Unity main
+    /// thread.
+    /// </summary>
+    public class Timer : ITimer
+    {
+        System.Timers.Timer Tm = new System.Timers.Timer();
+        public event Action EventTimeIsOut = null;
+        System.DateTime Begin;
+        System.DateTime End;
+        double Intervil;
+        public Timer()
+        {
+            
+        }
+        /// <summary>
+        /// Init must be called before Run, or ticks raise no event. Calling Init twice attaches the
+        /// handler twice.
+        /// </summary>
+        public void Init()
+        {
+            Tm.Elapsed += new System.Timers.ElapsedEventHandler(OnTimElapsedEvent);
+            Tm.Enabled = false;
+        }
+
+        /// <summary>
+        /// After this call Tm is null, so this instance cannot be used again.
+        /// </summary>
+        public void Clear()
+        {
+            Tm.Dispose();
+            Tm = null;
+        }
+
+        public void Run()
+        {
+            Tm.Start();
+            Begin = System.DateTime.Now;
+        }
+
+        public void Stop()
+        {
+            Tm.Stop();
+            Begin = System.DateTime.Now;
+            End = System.DateTime.Now;
+        }
+
+        public void Pause()
+        {       
+            End = System.DateTime.Now;
+            Tm.Enabled = false;
+        }
+
+        /// <summary>
+        /// This sets the interval to the time left in the current cycle. For example, with a 5000
+        /// ms interval paused 2 s after Begin, the next tick comes in 3000 ms.
+        /// </summary>
+        public void Resume()
+        {
+            var TimeSpan = End - Begin;
+            Tm.Interval = Intervil - TimeSpan.TotalSeconds * 1000;
+            Tm.Enabled = true;
+        }
+
+        /// <summary>
+        /// The interval is in milliseconds. It is stored so Resume and the tick handler can restore
+        /// the full value.
+        /// </summary>
+        public void Set(double intervil, bool autoReset)
+        {
+            Intervil = intervil;
+            Tm.Interval = Intervil;
+            Tm.AutoReset = autoReset;
+        }
+
+        private void OnTimElapsedEvent(object sender, ElapsedEventArgs e)
+        {
+            Debug.LogWarning("OnTimElapsedEvent!");
+            // After a shortened tick that follows Resume, this puts back the full interval for
+            // later cycles.
+            if (End != Begin)
+            {
+                Tm.Interval = Intervil;
+                End = System.DateTime.Now;
+            }
+            Begin = System.DateTime.Now;
+            EventTimeIsOut?.Invoke();                
+        }
+        
+    }    
+}
