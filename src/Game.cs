@@ -96,6 +96,7 @@ public class Game : MonoBehaviour, AllInterFace.IGameStart
 
         // Saved at once so that the onEnterTimes increment is kept even if the app is killed.
         PlayerPrefs.SetString("needSaveData", IxvaTra.JsonHelper.Serialize(needSaveData));
+        PlayerPrefs.Save();
 
         // UIManager clears the canvas and loads panels, and GamingDataHelp must exist before the
         // start panel uses it.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using AllInterFace;
+using static AllInterFace;
 
 /// <summary>
 /// Registers itself with Game on Awake so restart and revive reach every player; OnDestroy undoes

@@ -55,7 +55,15 @@ namespace Util.Network
         {
             // EndConnect rethrows any connect failure here, before HasConnected is set, so a
             // failed connect never reaches Read.
-            this.Client.EndConnect(asr);
+            try
+            {
+                this.Client.EndConnect(asr);
+            }
+            catch (Exception e)
+            {
+                this.OnDisconnected(e.Message);
+                return;
+            }
             this.HasConnected = true;
             if (this.Status != null)
             {
@@ -68,7 +76,7 @@ namespace Util.Network
         /// <summary>
         /// 断开连接
         /// </summary>
-        private void OnDisconnected(string msg)
+        protected override void OnDisconnected(string msg)
         {
             // The socket is closed before listeners hear of the disconnect, so they never see a
             // half-open client.
