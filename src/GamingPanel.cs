@@ -72,6 +72,7 @@ public class GamingPanel : BaseView, AllInterFace.IPlayerOver
     {
         Game.instance.GetData().thisLocalScore = 0;
         gamingScoreText.text = "0M";
+        isLogInAdsPanel = false;
         if (isCreatNewRecordLin)
         {
             isCreatNewRecordLin = false;

@@ -34,6 +34,9 @@ public class StartPanel : BaseView {
         ChangeLanguage();
         Init();
         SetInit();
+        if (!Game.instance.isBannerAlready) {
+            StartCoroutine("IPlayBanner");
+        }
     }
 
     /// <summary>

@@ -13,21 +13,20 @@ public sealed class PlaySession : IDisposable
     public PlaySession(string adsReady = null, string dataPath = null, string lang = "en_US.UTF-8")
     {
         DataPath = dataPath ?? Directory.CreateTempSubdirectory("play").FullName;
-        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Play.dll"))
+        // The game's log (stderr) joins stdout, so it stays in order with the screen.
+        var info = new ProcessStartInfo("/bin/sh", new[] { "-c", "exec dotnet \"$0\" 2>&1", Path.Combine(AppContext.BaseDirectory, "Play.dll") })
         {
-            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+            RedirectStandardInput = true, RedirectStandardOutput = true,
         };
         info.Environment["PERSISTENT_DATA_PATH"] = DataPath;
         info.Environment["LANG"] = lang;
         info.Environment.Remove("LC_ALL");
         if (adsReady != null) info.Environment["ANDROID_ADS_READY"] = adsReady;
         process = Process.Start(info);
-        process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (log) log.AppendLine(e.Data); };
-        process.BeginErrorReadLine();
     }
 
-    /// <summary>Everything the game logged to stderr so far.</summary>
-    public string Log { get { lock (log) return log.ToString(); } }
+    /// <summary>Everything the player and the game printed so far.</summary>
+    public string Log { get { return log.ToString(); } }
 
     /// <summary>Sends lines, then `show`; returns what stdout printed up to the end of the screen.</summary>
     public string Do(params string[] lines)
@@ -37,6 +36,7 @@ public sealed class PlaySession : IDisposable
         var output = new StringBuilder();
         string read;
         while ((read = process.StandardOutput.ReadLine()) != null && read != "--") output.AppendLine(read);
+        log.Append(output);
         return output.ToString();
     }
 
@@ -47,12 +47,61 @@ public sealed class PlaySession : IDisposable
         process.StandardInput.Close();
         string rest = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
+        log.Append(rest);
         return rest;
+    }
+
+    /// <summary>
+    /// Plays as a user would: every 3 frames each runner goes to the lane away from the nearest
+    /// obstacle ahead on its side, until the screen satisfies the condition or the run ends.
+    /// </summary>
+    public string Steer(Func<string, bool> until, int maxSteps = 5000)
+    {
+        var pressed = new Dictionary<string, bool> { ["Left"] = false, ["Right"] = false };
+        string screen = Do();
+        for (int step = 0; step < maxSteps && !until(screen) && !screen.Contains("  Result ") && !screen.Contains("AdsPanel"); step++)
+        {
+            var objects = ShowOutput.Objects(screen);
+            foreach (string side in new[] { "Left", "Right" })
+            {
+                var runner = objects.Find(o => o.Name == "Player" + side);
+                var ahead = objects.Where(o => o.Name.StartsWith("Enemy") && (side == "Left") == (o.X < 0) && o.Y > runner.Y - 95)
+                    .OrderBy(o => o.Y).ToList();
+                if (ahead.Count == 0) continue;
+                bool outer = Math.Abs(ahead[0].X) < 150;
+                if (outer != pressed[side])
+                {
+                    Do((outer ? "press" : "release") + " GamingPanel/AllControl/" + side + "Control");
+                    pressed[side] = outer;
+                }
+            }
+            screen = Do("wait 0.05");
+        }
+        return screen;
     }
 
     public void Dispose()
     {
         if (!process.HasExited) process.Kill();
         process.Dispose();
+    }
+}
+
+/// <summary>Reads `show` output: each object's name and position, in screen order.</summary>
+public static class ShowOutput
+{
+    public static List<(string Name, float X, float Y)> Objects(string screen)
+    {
+        var all = new List<(string, float, float)>();
+        foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(screen, @"^\s*(\S+) \((-?[\d.]+),(-?[\d.]+)\)", System.Text.RegularExpressions.RegexOptions.Multiline))
+            all.Add((m.Groups[1].Value, float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, System.Globalization.CultureInfo.InvariantCulture)));
+        return all;
+    }
+
+    /// <summary>The score shown while running, e.g. 12 for "12M".</summary>
+    public static int Score(string screen)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(screen, "^  Score .*\\n    Text \\S+ \"(\\d+)M\"", System.Text.RegularExpressions.RegexOptions.Multiline);
+        return m.Success ? int.Parse(m.Groups[1].Value) : -1;
     }
 }
