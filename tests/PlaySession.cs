@@ -59,7 +59,7 @@ public sealed class PlaySession : IDisposable
     {
         var pressed = new Dictionary<string, bool> { ["Left"] = false, ["Right"] = false };
         string screen = Do();
-        for (int step = 0; step < maxSteps && !until(screen) && !screen.Contains("  Result ") && !screen.Contains("AdsPanel"); step++)
+        for (int step = 0; step < maxSteps && !until(screen) && !screen.Contains("  Result ") && !screen.Contains("AdsPanel ("); step++)
         {
             var objects = ShowOutput.Objects(screen);
             foreach (string side in new[] { "Left", "Right" })

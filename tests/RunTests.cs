@@ -50,7 +50,7 @@ public class RunTests
         Assert.Contains("[audio] play Click", screen);
         Assert.DoesNotContain("tinted", screen);
 
-        Assert.Contains("Result", play.Do("wait 5"));
+        Assert.Contains("  Result (", play.Do("wait 5"));
         screen = play.Do("press " + Left, "wait 0.3");
         Assert.Equal(-93.8f, Find(screen, "PlayerLeft").X);
         Assert.DoesNotContain("[audio]", screen);
@@ -86,7 +86,7 @@ public class RunTests
         play.Steer(s => ShowOutput.Score(s) >= 2);
         string best = Regex.Match(play.Do("wait 5"), "BestScore \\S+\\n      Text \\S+ \"(\\d+)M\"").Groups[1].Value;
         string screen = play.Do("click GamingPanel/Result/RestartGame");
-        Assert.DoesNotContain("Result", screen);
+        Assert.DoesNotContain("  Result (", screen);
         Assert.DoesNotContain("PlayerDie", screen);
         Assert.Contains("GameStartMask", screen);
         Assert.Contains("[audio] play GamingBgMusic", screen);
@@ -98,7 +98,7 @@ public class RunTests
         Assert.Contains("Best (0,50)\n    Text (0,50) \"" + best + "\"", screen);
         screen = play.Do("click StartPanel/StartGameButton", "click GamingPanel/GameStartMask", "wait 0.5");
         Assert.Contains("GamingPanel", screen);
-        Assert.DoesNotContain("Result", screen);
+        Assert.DoesNotContain("  Result (", screen);
     }
 
     [Fact]
