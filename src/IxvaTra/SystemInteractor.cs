@@ -93,7 +93,7 @@ namespace IxvaTra
       lock (this)
       {
         // 从缓存中读取一个任务
-        for (int i = 0; i < AllContents.Count; i++)
+        while (AllContents.Count > 0)
         {
           var contents = AllContents.Dequeue();
           // Null or empty messages are dropped without reaching any listener.

@@ -253,6 +253,7 @@ namespace UnityEngine
                 m.Invoke(b, m.GetParameters().Length == 0 ? null : args ?? new object[m.GetParameters().Length]);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            catch (Exception e) when (e is TargetParameterCountException || e is ArgumentException) { Debug.LogError(name + ": " + e.Message); }
         }
 
         internal static void Send(GameObject go, string name, object[] args)

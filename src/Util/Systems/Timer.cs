@@ -85,7 +85,7 @@ namespace Util.Systems
             Debug.LogWarning("OnTimElapsedEvent!");
             // After a shortened tick that follows Resume, this puts back the full interval for
             // later cycles.
-            if (End != Begin)
+            if (Tm.Interval != Intervil)
             {
                 Tm.Interval = Intervil;
                 End = System.DateTime.Now;

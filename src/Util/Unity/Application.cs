@@ -7,7 +7,7 @@ namespace Util.Unity
     {
         public static string StreamingAssetsFilePath()
         {
-            return "jar:file:///" + UnityEngine.Application.streamingAssetsPath + "/";
+            return "jar:file://" + UnityEngine.Application.streamingAssetsPath + "/";
         }
 
         public static string PersistentDataFilePath()
