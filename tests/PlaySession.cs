@@ -22,6 +22,7 @@ public sealed class PlaySession : IDisposable
         info.Environment["LANG"] = lang;
         info.Environment.Remove("LC_ALL");
         if (adsReady != null) info.Environment["ANDROID_ADS_READY"] = adsReady;
+        else info.Environment.Remove("ANDROID_ADS_READY");
         process = Process.Start(info);
     }
 
