@@ -4,7 +4,7 @@ using UnityEngine;
 namespace IxvaTra
 {
   /// <summary>
-  /// JSON through Unity's JsonUtility, so only public and [SerializeField] fields are kept.
+  /// JSON through Unity's JsonUtility, so only public fields are kept.
   /// </summary>
   public static class JsonHelper
   {
