@@ -54,11 +54,11 @@ public sealed class PlaySession : IDisposable
 
     /// <summary>
     /// Plays as a user would: every 3 frames each runner goes to the lane away from the nearest
-    /// obstacle ahead on its side, until the screen satisfies the condition or the run ends.
+    /// obstacle ahead on its side, until the screen satisfies the condition or the run ends. The
+    /// lane a runner is in is read off the screen, since an earlier call may have left it outside.
     /// </summary>
     public string Steer(Func<string, bool> until, int maxSteps = 5000)
     {
-        var pressed = new Dictionary<string, bool> { ["Left"] = false, ["Right"] = false };
         string screen = Do();
         for (int step = 0; step < maxSteps && !until(screen) && !screen.Contains("  Result ") && !screen.Contains("AdsPanel ("); step++)
         {
@@ -70,11 +70,8 @@ public sealed class PlaySession : IDisposable
                     .OrderBy(o => o.Y).ToList();
                 if (ahead.Count == 0) continue;
                 bool outer = Math.Abs(ahead[0].X) < 150;
-                if (outer != pressed[side])
-                {
+                if (outer != Math.Abs(runner.X) > 187.5f)
                     Do((outer ? "press" : "release") + " GamingPanel/AllControl/" + side + "Control");
-                    pressed[side] = outer;
-                }
             }
             screen = Do("wait 0.05");
         }

@@ -111,7 +111,7 @@ public class RunTests
         string screen = first.Steer(s => s.Contains("NewRecordLin"));
         var line = Find(screen, "NewRecordLin");
         Assert.True(line.Y > Find(screen, "PlayerLeft").Y);
-        Assert.True(Find(first.Do("wait 0.1"), "NewRecordLin").Y < line.Y);
+        Assert.True(Find(first.Steer(s => false, maxSteps: 2), "NewRecordLin").Y < line.Y);
 
         screen = first.Steer(s => s.Contains("NewRecordAni"));
         Assert.Contains("NewRecordAni", screen);

@@ -269,9 +269,13 @@ public class UtilTests
         int main = Environment.CurrentManagedThreadId, callback = 0, resultCallback = 0, result = 0;
         bool onPool = false, resultOnPool = false;
         var ran = new ManualResetEventSlim();
-        TaskAsyncHelper.RunAsync(() => { onPool = Thread.CurrentThread.IsThreadPoolThread; ran.Set(); }, () => callback = Environment.CurrentManagedThreadId);
-        TaskAsyncHelper.RunAsync(() => { resultOnPool = Thread.CurrentThread.IsThreadPoolThread; return 42; },
+        // Held until both calls return: a function done before its await is reached would run the
+        // callback at once, inside RunAsync, and nothing would be posted.
+        var held = new ManualResetEventSlim();
+        TaskAsyncHelper.RunAsync(() => { held.Wait(); onPool = Thread.CurrentThread.IsThreadPoolThread; ran.Set(); }, () => callback = Environment.CurrentManagedThreadId);
+        TaskAsyncHelper.RunAsync(() => { held.Wait(); resultOnPool = Thread.CurrentThread.IsThreadPoolThread; return 42; },
             r => (result, resultCallback) = (r, Environment.CurrentManagedThreadId));
+        held.Set();
         Assert.True(ran.Wait(10000));
         Thread.Sleep(50);
         Assert.Equal(0, callback); // posted to the loop, not run yet
