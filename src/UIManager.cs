@@ -54,9 +54,8 @@ public class UIManager
     public void UIActive(BaseView thisView,bool active, params Action[] _act)
     {
        
-        // A params argument is never null here, so thisView.allAct is always replaced, with an
-        // empty array when none are passed.
-        if (_act != null)
+        // Actions are replaced only when some are passed, as in the other overloads.
+        if (_act.Length > 0)
         {
             thisView.allAct = _act;
         }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using IxvaTra;
 using UnityEngine;
 using UtilAndroidHelper = Util.Systems.Interactions.AndroidHelper;
@@ -34,12 +35,14 @@ public class IxvaTraTests
         return SystemInteractor.Inst;
     }
 
+    // What the device printed (stdout) and the log (stderr) said.
     private static string Printed(Action action)
     {
-        TextWriter stdout = Console.Out;
+        TextWriter stdout = Console.Out, stderr = Console.Error;
         var writer = new StringWriter();
         Console.SetOut(writer);
-        try { action(); } finally { Console.SetOut(stdout); }
+        Console.SetError(writer);
+        try { action(); } finally { Console.SetOut(stdout); Console.SetError(stderr); }
         return writer.ToString();
     }
 
@@ -50,11 +53,16 @@ public class IxvaTraTests
     public void AdsManagerShowsBannerAndInterstitialAndClosesVideosAtOnce()
     {
         AdsReady();
-        AdsManager.PlayBanner(BannerPosition.Bottom, null);
-        Assert.True(AdsManager.BannerHasReady());
-        Assert.Equal(new Vector2(320, 50), AdsManager.GetBannerSize());
-        AdsManager.StopBanner();
+        string banners = Printed(() =>
+        {
+            AdsManager.PlayBanner(BannerPosition.Bottom, null);
+            AdsManager.PlayBanner(BannerPosition.Top, null); // takes the first one's place
+            Assert.True(AdsManager.BannerHasReady());
+            Assert.Equal(new Vector2(320, 50), AdsManager.GetBannerSize());
+            AdsManager.StopBanner();
+        });
         Assert.Equal(Vector2.zero, AdsManager.GetBannerSize());
+        Assert.Equal((2, 2), (Regex.Matches(banners, "banner \\S+ shown").Count, Regex.Matches(banners, "banner \\S+ removed").Count));
 
         Assert.True(AdsManager.InterstitiwisHasReady());
         int closed = 0;

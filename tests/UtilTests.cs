@@ -224,6 +224,9 @@ public class UtilTests
         timer.Run();
         Within10s(() => count == 1);
         Assert.Equal(1, Settled(() => count)); // no auto reset: one event
+        timer.Pause(); // a one-shot that fired long ago: its tick is overdue and comes on Resume
+        timer.Resume();
+        Within10s(() => count == 2);
         timer.Set(100, true);
         timer.Run();
         Within10s(() => count >= 3);
@@ -252,6 +255,11 @@ public class UtilTests
         Thread.Sleep(900); // unpaused, it would have fired by now
         Assert.Empty(ticks);
         long resumed = clock.ElapsedMilliseconds;
+        timer.Resume();
+        Thread.Sleep(200);
+        timer.Pause(); // a second pause in the same cycle: the time spent paused before does not count
+        rest -= clock.ElapsedMilliseconds - resumed; // about 600
+        resumed = clock.ElapsedMilliseconds;
         timer.Resume();
         Within10s(() => ticks.Count >= 2);
         timer.Clear();
@@ -293,8 +301,8 @@ public class UtilTests
     public void ApplicationPathsCursorNetworkAndClearMemory()
     {
         Assert.Equal("jar:file://" + UnityEngine.Application.streamingAssetsPath + "/", Util.Unity.Application.StreamingAssetsFilePath());
-        Assert.Equal("jar:file://" + UnityEngine.Application.persistentDataPath + "/", Util.Unity.Application.PersistentDataFilePath());
-        Assert.Equal("jar:file://" + UnityEngine.Application.temporaryCachePath + "/", Util.Unity.Application.TemporaryCacheFilePath());
+        Assert.Equal("file://" + UnityEngine.Application.persistentDataPath + "/", Util.Unity.Application.PersistentDataFilePath());
+        Assert.Equal("file://" + UnityEngine.Application.temporaryCachePath + "/", Util.Unity.Application.TemporaryCacheFilePath());
 
         Util.Unity.Application.DisableCursor();
         Assert.Equal((CursorLockMode.Locked, false), (Cursor.lockState, Cursor.visible));
@@ -389,15 +397,22 @@ public class UtilTests
     }
 
     [Fact]
-    public void AssetBundleLoaderGivesTheAssetFromABundleFile()
+    public void AssetBundleLoaderGivesTheAssetFromABundleFileAndNoneWhenItFails()
     {
         Boot();
-        string url = new Uri(Bundle()).AbsoluteUri;
-        UnityEngine.Object asset = null;
-        AssetBundleLoaderHelper.Load(url, "Box", typeof(GameObject), a => asset = a);
-        FramesUntil(() => asset != null);
-        Assert.Equal("Lid", ((GameObject)asset).transform.GetChild(0).name);
+        string file = Path.Combine(UnityEngine.Application.persistentDataPath, "ui.bundle");
+        File.Delete(file);
+        string url = Util.Unity.Application.PersistentDataFilePath() + "ui.bundle";
+        var got = new List<UnityEngine.Object>();
+        AssetBundleLoaderHelper.Load(url, "Box", typeof(GameObject), a => got.Add(a)); // no file yet
+        FramesUntil(() => got.Count == 1);
+        Assert.Null(got[0]);
+        File.Copy(Bundle(), file);
+        AssetBundleLoaderHelper.Load(url, "Box", typeof(GameObject), a => got.Add(a)); // downloads again
+        FramesUntil(() => got.Count == 2);
+        Assert.Equal("Lid", ((GameObject)got[1]).transform.GetChild(0).name);
         AssetBundleLoaderHelper.UnLoad(url);
+        File.Delete(file);
     }
 
     [Fact]

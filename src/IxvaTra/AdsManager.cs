@@ -75,15 +75,15 @@ namespace IxvaTra
         public static void PlayInterstitiwis(Action onClose)
         {
             // The same handler serves failed, finished and skipped, so onClose runs whichever way
-            // the ad ends; it then clears all three events so one ad never triggers a later
-            // caller's callback.
+            // the ad ends; it first clears all three events so one ad never triggers a later
+            // caller's callback, and an ad that onClose starts keeps its own.
             UnityAction hand = () =>
             {
-                onClose?.Invoke();
                 GoogleAdsHelper.OnFailed.RemoveAllListeners();
                 GoogleAdsHelper.OnFinished.RemoveAllListeners();
                 GoogleAdsHelper.OnSkipped.RemoveAllListeners();
                 GoogleAdsHelper.HideInterstitiwis();
+                onClose?.Invoke();
             };
             // Old listeners are cleared before adding, so only the latest caller's onClose is
             // registered.
@@ -109,14 +109,15 @@ namespace IxvaTra
             // When no video is ready, onClose runs at once so the caller's flow still continues.
             if (ShortVideoHasReady())
             {
-                // All outcomes share one handler; listeners are cleared after it runs because the
-                // Unity events are shared by short and long videos.
+                // All outcomes share one handler; listeners are cleared before onClose runs because
+                // the Unity events are shared by short and long videos, so a video that onClose
+                // starts keeps its own.
                 UnityAction hand = () =>
                 {
-                    onClose?.Invoke();
                     UnityAdsHelper.OnFailed.RemoveAllListeners();
                     UnityAdsHelper.OnFinished.RemoveAllListeners();
                     UnityAdsHelper.OnSkipped.RemoveAllListeners();                   
+                    onClose?.Invoke();
                 };
                 UnityAdsHelper.OnFailed.RemoveAllListeners();
                 UnityAdsHelper.OnFinished.RemoveAllListeners();
@@ -149,10 +150,10 @@ namespace IxvaTra
             {
                 UnityAction hand = () =>
                 {
-                    onClose?.Invoke();
                     UnityAdsHelper.OnFailed.RemoveAllListeners();
                     UnityAdsHelper.OnFinished.RemoveAllListeners();
                     UnityAdsHelper.OnSkipped.RemoveAllListeners();
+                    onClose?.Invoke();
                 };
                 UnityAdsHelper.OnFailed.RemoveAllListeners();
                 UnityAdsHelper.OnFinished.RemoveAllListeners();

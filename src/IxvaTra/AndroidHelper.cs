@@ -14,7 +14,10 @@ namespace IxvaTra
         public static AndroidJavaObject GetUnityActivity()
         {
             // Android：unity的主Activity
-            return AndroidHelper.GetJavaObject(AndroidHelper.GetJavaClass(AndroidHelper.UnityClassName), AndroidHelper.UnityObjectName);
+            using (var jc = AndroidHelper.GetJavaClass(AndroidHelper.UnityClassName))
+            {
+                return AndroidHelper.GetJavaObject(jc, AndroidHelper.UnityObjectName);
+            }
         }
         public static AndroidJavaClass GetJavaClass(string className)
         {

@@ -102,9 +102,10 @@ namespace IxvaTra
     }
     public static void ShowBanner(AdPosition position)
     {
-      // Each call builds and loads a new banner. The flag is reset so BannerIsReady stays false
-      // until that banner loads.
+      // Each call destroys the banner shown before, then builds and loads a new one. The flag is
+      // reset so BannerIsReady stays false until that banner loads.
       BannerPos = position;
+      HideBanner();
       HasReceiveBanner = false;
       LoadBanner();
     }
@@ -115,6 +116,7 @@ namespace IxvaTra
         _BannerView.Destroy();
         _BannerView = null;
       }
+      HasReceiveBanner = false;
     }
     public static Vector2 GetBannerSize()
     {
@@ -141,7 +143,9 @@ namespace IxvaTra
     {
       if (_Interstitial != null)
       {
+        // A destroyed ad is not used again: a fresh one takes its place for the pending reload.
         _Interstitial.Destroy();
+        InitInterstitial(InterstitiwisID);
       }
     }
     public static bool InterstitiwisIsReady()

@@ -66,7 +66,12 @@ namespace GoogleMobileAds.Api
       UnityEngine.Debug.Log("[ads] banner " + adUnitId + " shown, " + size.Width + "x" + size.Height);
     }
 
-    public void Destroy() { loaded = shown = false; }
+    // A banner on screen leaves it; the device log says so.
+    public void Destroy()
+    {
+      if (shown) UnityEngine.Debug.Log("[ads] banner " + adUnitId + " removed");
+      loaded = shown = false;
+    }
 
     public float GetWidthInPixels() => size.Width;
     public float GetHeightInPixels() => size.Height;
@@ -85,12 +90,14 @@ namespace GoogleMobileAds.Api
     public event EventHandler<EventArgs> OnAdClosed;
 
     private readonly string adUnitId;
-    private bool loaded;
+    private bool loaded, destroyed;
 
     public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
+    // A destroyed ad loads no more.
     public void LoadAd(AdRequest request)
     {
+      if (destroyed) return;
       loaded = true;
       OnAdLoaded?.Invoke(this, EventArgs.Empty);
     }
@@ -106,6 +113,6 @@ namespace GoogleMobileAds.Api
       OnAdClosed?.Invoke(this, EventArgs.Empty);
     }
 
-    public void Destroy() { loaded = false; }
+    public void Destroy() { loaded = false; destroyed = true; }
   }
 }

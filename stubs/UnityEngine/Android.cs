@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         private const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         internal object instance;
@@ -19,6 +19,8 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args); }
         public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
+        // A Java reference is released; here there is none to release.
+        public void Dispose() { }
 
         public T GetStatic<T>(string fieldName)
         {

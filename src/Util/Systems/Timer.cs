@@ -54,19 +54,28 @@ namespace Util.Systems
 
         public void Pause()
         {       
-            End = System.DateTime.Now;
-            Tm.Enabled = false;
+            lock (this)
+            {
+                End = System.DateTime.Now;
+                Tm.Enabled = false;
+            }
         }
 
         /// <summary>
         /// This sets the interval to the time left in the current cycle. For example, with a 5000
-        /// ms interval paused 2 s after Begin, the next tick comes in 3000 ms.
+        /// ms interval paused 2 s after Begin, the next tick comes in 3000 ms. Begin moves on by the
+        /// time spent paused, so a later pause in the same cycle counts only the time run. A cycle
+        /// already over (a one-shot that fired) ticks at once.
         /// </summary>
         public void Resume()
         {
-            var TimeSpan = End - Begin;
-            Tm.Interval = Intervil - TimeSpan.TotalSeconds * 1000;
-            Tm.Enabled = true;
+            lock (this)
+            {
+                var TimeSpan = End - Begin;
+                Tm.Interval = Math.Max(Intervil - TimeSpan.TotalSeconds * 1000, 1);
+                Begin = System.DateTime.Now - TimeSpan;
+                Tm.Enabled = true;
+            }
         }
 
         /// <summary>
@@ -85,12 +94,15 @@ namespace Util.Systems
             Debug.LogWarning("OnTimElapsedEvent!");
             // After a shortened tick that follows Resume, this puts back the full interval for
             // later cycles.
-            if (Tm.Interval != Intervil)
+            lock (this)
             {
-                Tm.Interval = Intervil;
-                End = System.DateTime.Now;
+                if (Tm.Interval != Intervil)
+                {
+                    Tm.Interval = Intervil;
+                    End = System.DateTime.Now;
+                }
+                Begin = System.DateTime.Now;
             }
-            Begin = System.DateTime.Now;
             EventTimeIsOut?.Invoke();                
         }
         

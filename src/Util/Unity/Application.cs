@@ -12,12 +12,12 @@ namespace Util.Unity
 
         public static string PersistentDataFilePath()
         {
-            return "jar:file://" + UnityEngine.Application.persistentDataPath + "/";
+            return "file://" + UnityEngine.Application.persistentDataPath + "/";
         }
 
         public static string TemporaryCacheFilePath()
         {
-            return "jar:file://" + UnityEngine.Application.temporaryCachePath + "/";
+            return "file://" + UnityEngine.Application.temporaryCachePath + "/";
         }
 
         public static void EndbleCursor()

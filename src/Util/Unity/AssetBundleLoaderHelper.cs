@@ -83,7 +83,8 @@ namespace Util.Unity
             {
                 // IsLoaded is set before the download coroutine finishes, so repeated Load calls
                 // made during the download do not start a second download. Their requests stay
-                // queued until the download completes.
+                // queued until the download completes. A failed download clears it, so the next
+                // Load downloads again.
                 if (IsLoaded)
                 {
                     return;
@@ -91,6 +92,7 @@ namespace Util.Unity
                 IsLoaded = true;
                 ABLoadedCoroutine = CoroutineHelper.Run(DoLoad(assetPath, (loaded) => {
                     AB = loaded;
+                    IsLoaded = AB != null;
                     OnLoadFinish();
                 }));
             }
@@ -128,18 +130,19 @@ namespace Util.Unity
         }
 
         /// <summary>
-        /// The callback receives the loaded asset once the request is done, one frame at a time.
+        /// The callback receives the loaded asset once the request is done, one frame at a time,
+        /// or null when the bundle failed to download.
         /// </summary>
         private IEnumerator LoadAsset(string assetName, Type type, AssetBundleLoadedCallBack callBack)
         {
-            var abRequest = AB.LoadAssetAsync(assetName, type);
-            while (!abRequest.isDone)
+            var abRequest = AB == null ? null : AB.LoadAssetAsync(assetName, type);
+            while (abRequest != null && !abRequest.isDone)
             {
                 yield return null;
             }
             if (callBack != null)
             {
-                callBack(abRequest.asset);
+                callBack(abRequest == null ? null : abRequest.asset);
             }
         }
 
@@ -151,6 +154,7 @@ namespace Util.Unity
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError(www.error);
+                www.Dispose();
             }
             else
             {

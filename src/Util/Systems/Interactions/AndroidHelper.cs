@@ -21,7 +21,10 @@ namespace Util.Systems.Interactions
         {
             // Reads the static field named by UnityObjectName from the class named by
             // UnityClassName, giving the Activity that Unity runs in.
-            return GetJavaObject(GetJavaClass(UnityClassName), UnityObjectName);
+            using (AndroidJavaClass jc = GetJavaClass(UnityClassName))
+            {
+                return GetJavaObject(jc, UnityObjectName);
+            }
         }
 
         public static AndroidJavaClass GetJavaClass(string className)
