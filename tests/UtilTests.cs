@@ -400,9 +400,8 @@ public class UtilTests
     public void AssetBundleLoaderGivesTheAssetFromABundleFileAndNoneWhenItFails()
     {
         Boot();
-        string file = Path.Combine(UnityEngine.Application.persistentDataPath, "ui.bundle");
-        File.Delete(file);
-        string url = Util.Unity.Application.PersistentDataFilePath() + "ui.bundle";
+        string name = Path.GetRandomFileName(), file = Path.Combine(UnityEngine.Application.persistentDataPath, name);
+        string url = Util.Unity.Application.PersistentDataFilePath() + name;
         var got = new List<UnityEngine.Object>();
         AssetBundleLoaderHelper.Load(url, "Box", typeof(GameObject), a => got.Add(a)); // no file yet
         FramesUntil(() => got.Count == 1);
