@@ -34,7 +34,7 @@ public class UtilTests
         }
     }
 
-    // ---- L4 sockets: Status hears on pool threads ----
+    // ---- sockets: Status hears on pool threads ----
 
     private sealed class Heard : IStatus
     {
@@ -105,7 +105,7 @@ public class UtilTests
         Assert.Equal("Disconnected", heard.Next());
     }
 
-    // ---- L5 observers: a and b log their name and arguments ----
+    // ---- observers: a and b log their name and arguments ----
 
     private readonly List<string> calls = new List<string>();
     private void Call(string tag, params int[] args) => calls.Add(tag + string.Concat(args));
@@ -173,7 +173,7 @@ public class UtilTests
             t => (x, y, z, w) => Call(t, x, y, z, w), () => m4.Notify(1, 2, 3, 4), m4.IsEmpty, m4.Clear));
     }
 
-    // ---- L6 time ----
+    // ---- time ----
 
     [Fact]
     public void SystemTimeFollowsTheClockAndUnixTimeRoundTripsALocalTime()
@@ -201,7 +201,7 @@ public class UtilTests
         Assert.Equal(-3, UDateTime.DateTimeToUnixTime(epoch.AddTicks(-25000)));
     }
 
-    // ---- L7 Util.Systems.Timer: the real clock, events on pool threads ----
+    // ---- Util.Systems.Timer: the real clock, events on pool threads ----
 
     // Lets an event in flight land, then checks that no more come.
     private static int Settled(Func<int> count)
@@ -268,7 +268,7 @@ public class UtilTests
         Assert.InRange(second - first, 1100, 5000);
     }
 
-    // ---- L8 TaskAsyncHelper ----
+    // ---- TaskAsyncHelper ----
 
     [Fact]
     public void RunAsyncRunsTheFunctionOnThePoolAndTheCallbackInTheMainLoop()
@@ -292,7 +292,7 @@ public class UtilTests
         Assert.Equal((main, main, 42), (callback, resultCallback, result));
     }
 
-    // ---- L9 Util.Unity.Application ----
+    // ---- Util.Unity.Application ----
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static WeakReference Garbage() => new WeakReference(new byte[1000]);
@@ -309,7 +309,7 @@ public class UtilTests
         Util.Unity.Application.EndbleCursor();
         Assert.Equal((CursorLockMode.None, true), (Cursor.lockState, Cursor.visible));
 
-        // The stand-in's reachability follows the machine and cannot be set (see the report).
+        // The stand-in's reachability follows the machine and cannot be set.
         NetworkReachability reach = UnityEngine.Application.internetReachability;
         Assert.Equal(reach != NetworkReachability.NotReachable, Util.Unity.Application.NetAvailable);
         Assert.Equal(reach == NetworkReachability.ReachableViaLocalAreaNetwork, Util.Unity.Application.IsWifi);
@@ -319,7 +319,7 @@ public class UtilTests
         Assert.False(garbage.IsAlive);
     }
 
-    // ---- L10 listener components: each call logs the listener's name and arguments ----
+    // ---- listener components: each call logs the listener's name and arguments ----
 
     private static void Hear(UnityEvent e, string name, List<string> log) => e.AddListener(() => log.Add(name));
     private static void Hear<A>(UnityEvent<A> e, string name, List<string> log) => e.AddListener(a => log.Add($"{name}({a})"));
@@ -373,7 +373,7 @@ public class UtilTests
         UnityEngine.Object.Destroy(host);
         UnityEngine.Object.Destroy(other);
         Player.Frame();
-        // The stand-in's Collision has no object, and SendMessage carries no second argument (see the report).
+        // The stand-in's Collision has no object, and SendMessage carries no second argument.
         Assert.Equal("_Start _OnDestroy _OnEnable _OnDisable _OnBecameVisible _OnBecameInvisible _OnApplicationFocus _OnApplicationPause "
             + "_OnApplicationQuit _OnAnimatorIK(3) _OnAnimatorMove _OnAudioFilterRead(,0) _OnMouseDown _OnMouseDrag _OnMouseEnter "
             + "_OnMouseExit _OnMouseOver _OnMouseUp _OnMouseUpAsButton _OnGUI _OnParticleCollision(Host,Other) _OnTriggerEnter(Host,Other) "
@@ -383,7 +383,7 @@ public class UtilTests
             + "_OnTransformChildrenChanged _OnTransformParentChanged", heard);
     }
 
-    // ---- L11 asset bundles ----
+    // ---- asset bundles ----
 
     private static string Bundle()
     {
@@ -449,7 +449,7 @@ public class UtilTests
         server.Stop();
     }
 
-    // ---- L12 ColorHelper ----
+    // ---- ColorHelper ----
 
     [Fact]
     public void ColorHelperConvertsToHexAndBack()
@@ -461,7 +461,7 @@ public class UtilTests
         Assert.Throws<FormatException>(() => ColorHelper.Convert16StringToColor("GG8000FF"));
     }
 
-    // ---- L13 async helpers ----
+    // ---- async helpers ----
 
     [Fact]
     public void AsyncCoroutineRunnerIsMadeOnceAndAgainAfterItIsDestroyed()
