@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class AudioManager
 {
-    public static GameObject AudioBgSouece;
+    public static GameObject AudioBgSource;
 	
 	public AudioManager() { }
 	
@@ -42,7 +42,7 @@ public class AudioManager
         Handheld.Vibrate();
     }
 
-    public static void PlayBgVoid(string audioName, float v = 0)
+    public static void PlayBgVoice(string audioName, float v = 0)
     {
         if (!Game.instance.GetData().isCanPlaySound)
         {
@@ -57,7 +57,7 @@ public class AudioManager
         GameObject go = StackManager.GameObjectPop(audioName);
         // Only the latest background source is tracked. StopVoice ignores its name argument and
         // stops this one.
-        AudioBgSouece = go;
+        AudioBgSource = go;
             go.GetComponent<Audio>().PushAct = () => {
                 StackManager.GameObjectPush(go);
             };
@@ -70,9 +70,9 @@ public class AudioManager
 
     public static void StopVoice(string audioName)
     {
-        if (AudioBgSouece != null)
+        if (AudioBgSource != null)
         {
-            AudioBgSouece.GetComponent<Audio>().StopAus();
+            AudioBgSource.GetComponent<Audio>().StopAus();
         }
     }
 

@@ -55,10 +55,10 @@ public class BaseControl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         // Stops any earlier move so that the press and release tweens never fight each other.
         StopAllCoroutines();
-        StartCoroutine(IeMOve(targetPos));
+        StartCoroutine(IeMove(targetPos));
     }
 
-    IEnumerator IeMOve(Vector2 temp)
+    IEnumerator IeMove(Vector2 temp)
     {
         // Eases 40% of the way each frame and snaps when closer than 1 unit. It freezes in place
         // if the game ends during the move.

@@ -38,9 +38,9 @@ public class BgGround : MonoBehaviour, AllInterFace.IResurgenceGame, AllInterFac
         Game.instance.allIAgainGameList.Remove(this);
         // Resets the startup order counter so that the staged tile fill runs again when the tiles
         // are enabled.
-        if (Game.instance.GetGamingData().is0OK != 0)
+        if (Game.instance.GetGamingData().filledBgCount != 0)
         {
-            Game.instance.GetGamingData().is0OK = 0;
+            Game.instance.GetGamingData().filledBgCount = 0;
         }
     } 
     private void Update()
@@ -86,12 +86,12 @@ public class BgGround : MonoBehaviour, AllInterFace.IResurgenceGame, AllInterFac
 
     private IEnumerator IeCreatEnemy()
     {
-        // During startup the tiles fill in order 0, 1, 2, each waiting for is0OK to equal its own
-        // number.
-        if (Game.instance.GetGamingData().is0OK < 3)
+        // During startup the tiles fill in order 0, 1, 2, each waiting for filledBgCount to equal
+        // its own number.
+        if (Game.instance.GetGamingData().filledBgCount < 3)
             {
             yield return new WaitUntil(() => { return Game.instance.GetGamingData().allBg[2] != null; });
-            yield return new WaitUntil(() => { return Game.instance.GetGamingData().is0OK == myCount; });
+            yield return new WaitUntil(() => { return Game.instance.GetGamingData().filledBgCount == myCount; });
         }
 
         if (!isCanCreat)
@@ -107,7 +107,7 @@ public class BgGround : MonoBehaviour, AllInterFace.IResurgenceGame, AllInterFac
             yield return null;
         }
         gamingDataHelp.isCanCreat = true;
-        Game.instance.GetGamingData().is0OK++;
+        Game.instance.GetGamingData().filledBgCount++;
         // Stores this tile's children, including itself, so EnemyPush can recycle them on the next
         // wrap.
         allEnemy = this.GetComponentsInChildren<Transform>();        

@@ -26,7 +26,7 @@ public class GamingDataHelp
         get;
         set;
     }
-    public int is0OK;
+    public int filledBgCount;
     public GamingDataHelp()
     {
         Init();
@@ -34,7 +34,7 @@ public class GamingDataHelp
 
     public void Init()
     {
-        is0OK = 0;
+        filledBgCount = 0;
         isOver = false;
         isBgCanMove = false;
         // Gap before the first enemy, scaled to the screen height.

@@ -105,7 +105,7 @@ public class GamingPanel : BaseView, AllInterFace.IPlayerOver
 
         // GetGamingData().Init resets isBgCanMove to false, so the coroutine below waits for the
         // start mask tap.
-        AudioManager.PlayBgVoid("GamingBgMusic", 0f);
+        AudioManager.PlayBgVoice("GamingBgMusic", 0f);
         Game.instance.GetGamingData().Init();
         StartCoroutine("IePlusScore");
         Game.instance.GetGamingData().bgMoveSpeed = 833;

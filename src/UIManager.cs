@@ -13,7 +13,7 @@ public class UIManager
 {
     private Transform canvas;
     Dictionary<UIName, GameObject> allUIDic = new Dictionary<UIName, GameObject>(); 
-    Dictionary<UIName, BaseView> allUIInSccenveDic = new Dictionary<UIName, BaseView>(); 
+    Dictionary<UIName, BaseView> allUIInSceneDic = new Dictionary<UIName, BaseView>(); 
 
 	public UIManager()
     {
@@ -35,20 +35,20 @@ public class UIManager
     /// </summary>
     public void UIActive(UIName uiname,bool active ,params Action[] _act)
     {
-        if (!allUIInSccenveDic.ContainsKey(uiname) || allUIInSccenveDic[uiname] == null)
+        if (!allUIInSceneDic.ContainsKey(uiname) || allUIInSceneDic[uiname] == null)
         { 
             GameObject go = GameObject.Instantiate(allUIDic[uiname]);
                 go.transform.SetParent(canvas);
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;
                 go.name = uiname.ToString();
-                allUIInSccenveDic[uiname] = go.GetComponent<BaseView>();
+                allUIInSceneDic[uiname] = go.GetComponent<BaseView>();
         }
         if(_act.Length > 0)
         { 
-          allUIInSccenveDic[uiname].allAct = _act;
+          allUIInSceneDic[uiname].allAct = _act;
         }
-        allUIInSccenveDic[uiname].ChoiceTactics(active);
+        allUIInSceneDic[uiname].ChoiceTactics(active);
     }
 
     public void UIActive(BaseView thisView,bool active, params Action[] _act)
@@ -71,29 +71,29 @@ public class UIManager
     public void UIActive(UIName uiname,bool active, UIName _uiname, params Action[] _act)
     {
         //自己的开关
-        if (allUIInSccenveDic.ContainsKey(uiname) && allUIInSccenveDic[uiname] != null)
+        if (allUIInSceneDic.ContainsKey(uiname) && allUIInSceneDic[uiname] != null)
         {
-            allUIInSccenveDic[uiname].ChoiceTactics(active);
+            allUIInSceneDic[uiname].ChoiceTactics(active);
         }
         else
         {
             return;
         }
-        if (!allUIInSccenveDic.ContainsKey(_uiname) || allUIInSccenveDic[_uiname] == null)
+        if (!allUIInSceneDic.ContainsKey(_uiname) || allUIInSceneDic[_uiname] == null)
         {
             GameObject go = GameObject.Instantiate(allUIDic[_uiname]);
             go.transform.SetParent(canvas);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             go.name = _uiname.ToString();
-            allUIInSccenveDic[_uiname] = go.GetComponent<BaseView>();
+            allUIInSceneDic[_uiname] = go.GetComponent<BaseView>();
         }
         
         if (_act.Length > 0)
         {
-            allUIInSccenveDic[_uiname].allAct = _act;
+            allUIInSceneDic[_uiname].allAct = _act;
         }
-        allUIInSccenveDic[_uiname].ChoiceTactics(true);
+        allUIInSceneDic[_uiname].ChoiceTactics(true);
     }
 
     public void UIActive(BaseView thisView, bool active, UIName _uiname, params Action[] _act)
@@ -101,21 +101,21 @@ public class UIManager
        //自己的开关
             thisView.ChoiceTactics(active);
         //对方的开关
-        if (!allUIInSccenveDic.ContainsKey(_uiname) || allUIInSccenveDic[_uiname] == null)
+        if (!allUIInSceneDic.ContainsKey(_uiname) || allUIInSceneDic[_uiname] == null)
         {
             GameObject go = GameObject.Instantiate(allUIDic[_uiname]);
             go.transform.SetParent(canvas);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             go.name = _uiname.ToString();
-            allUIInSccenveDic[_uiname] = go.GetComponent<BaseView>();
+            allUIInSceneDic[_uiname] = go.GetComponent<BaseView>();
         }
 
         if (_act.Length > 0)
         {
-            allUIInSccenveDic[_uiname].allAct = _act;
+            allUIInSceneDic[_uiname].allAct = _act;
         }
-        allUIInSccenveDic[_uiname].ChoiceTactics(true);
+        allUIInSceneDic[_uiname].ChoiceTactics(true);
     }
 }
 

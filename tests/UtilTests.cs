@@ -306,7 +306,7 @@ public class UtilTests
 
         Util.Unity.Application.DisableCursor();
         Assert.Equal((CursorLockMode.Locked, false), (Cursor.lockState, Cursor.visible));
-        Util.Unity.Application.EndbleCursor();
+        Util.Unity.Application.EnableCursor();
         Assert.Equal((CursorLockMode.None, true), (Cursor.lockState, Cursor.visible));
 
         // The stand-in's reachability follows the machine and cannot be set.

@@ -105,10 +105,10 @@ namespace IxvaTra
           // 对各种消息做分发
           for (int j = 0; j < AllListener.Count; j++)
           {
-            var listerner = AllListener[j];
+            var listener = AllListener[j];
             // Null entries in the listener list are skipped, not removed.
-            if (listerner != null)
-              listerner.OnInteract(data);
+            if (listener != null)
+              listener.OnInteract(data);
           }
         }
       }

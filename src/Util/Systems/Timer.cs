@@ -15,7 +15,7 @@ namespace Util.Systems
         public event Action EventTimeIsOut = null;
         System.DateTime Begin;
         System.DateTime End;
-        double Intervil;
+        double Interval;
         public Timer()
         {
             
@@ -26,7 +26,7 @@ namespace Util.Systems
         /// </summary>
         public void Init()
         {
-            Tm.Elapsed += new System.Timers.ElapsedEventHandler(OnTimElapsedEvent);
+            Tm.Elapsed += new System.Timers.ElapsedEventHandler(OnTimeElapsedEvent);
             Tm.Enabled = false;
         }
 
@@ -72,7 +72,7 @@ namespace Util.Systems
             lock (this)
             {
                 var TimeSpan = End - Begin;
-                Tm.Interval = Math.Max(Intervil - TimeSpan.TotalSeconds * 1000, 1);
+                Tm.Interval = Math.Max(Interval - TimeSpan.TotalSeconds * 1000, 1);
                 Begin = System.DateTime.Now - TimeSpan;
                 Tm.Enabled = true;
             }
@@ -82,23 +82,23 @@ namespace Util.Systems
         /// The interval is in milliseconds. It is stored so Resume and the tick handler can restore
         /// the full value.
         /// </summary>
-        public void Set(double intervil, bool autoReset)
+        public void Set(double interval, bool autoReset)
         {
-            Intervil = intervil;
-            Tm.Interval = Intervil;
+            Interval = interval;
+            Tm.Interval = Interval;
             Tm.AutoReset = autoReset;
         }
 
-        private void OnTimElapsedEvent(object sender, ElapsedEventArgs e)
+        private void OnTimeElapsedEvent(object sender, ElapsedEventArgs e)
         {
-            Debug.LogWarning("OnTimElapsedEvent!");
+            Debug.LogWarning("OnTimeElapsedEvent!");
             // After a shortened tick that follows Resume, this puts back the full interval for
             // later cycles.
             lock (this)
             {
-                if (Tm.Interval != Intervil)
+                if (Tm.Interval != Interval)
                 {
-                    Tm.Interval = Intervil;
+                    Tm.Interval = Interval;
                     End = System.DateTime.Now;
                 }
                 Begin = System.DateTime.Now;

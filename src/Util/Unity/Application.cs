@@ -20,7 +20,7 @@ namespace Util.Unity
             return "file://" + UnityEngine.Application.temporaryCachePath + "/";
         }
 
-        public static void EndbleCursor()
+        public static void EnableCursor()
         {
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
