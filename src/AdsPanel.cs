@@ -168,7 +168,7 @@ public class AdsPanel : BaseView
         ScreenHelp tempScreenHelper = Game.instance.GetScreenHelp();
         // The smaller of the two axis ratios is used so the layout fits both ways. For example, a
         // 1080x1920 screen gives min(1.44, 1.439) = 1.439.
-        float tempTime = tempScreenHelper.widthTimesBestScreen <= tempScreenHelper.heightTimesBestScreen ? tempScreenHelper.widthTimesBestScreen : tempScreenHelper.heightTimesBestScreen;
+        float scale = tempScreenHelper.widthTimesBestScreen <= tempScreenHelper.heightTimesBestScreen ? tempScreenHelper.widthTimesBestScreen : tempScreenHelper.heightTimesBestScreen;
         for (int i = 0; i < allTrans.Length; i++)
         {
             Transform temp = allTrans[i];
@@ -179,8 +179,8 @@ public class AdsPanel : BaseView
                 continue;
             }
 
-            temp.localPosition *= tempTime;
-            temp.GetComponent<RectTransform>().sizeDelta *= tempTime;
+            temp.localPosition *= scale;
+            temp.GetComponent<RectTransform>().sizeDelta *= scale;
         }
     }
 
@@ -188,8 +188,8 @@ public class AdsPanel : BaseView
 {
         ScreenHelp tempScreenHelper = Game.instance.GetScreenHelp();
         Vector2 tempContentBgSize = Trans.GetComponent<RectTransform>().sizeDelta;
-        float tempTime = tempScreenHelper.widthTimesBestScreen <= tempScreenHelper.heightTimesBestScreen ? tempScreenHelper.widthTimesBestScreen : tempScreenHelper.heightTimesBestScreen;
-        Trans.localPosition *= tempTime;
+        float scale = tempScreenHelper.widthTimesBestScreen <= tempScreenHelper.heightTimesBestScreen ? tempScreenHelper.widthTimesBestScreen : tempScreenHelper.heightTimesBestScreen;
+        Trans.localPosition *= scale;
         // Position uses the uniform ratio, but size is stretched on each axis on its own.
         Trans.GetComponent<RectTransform>().sizeDelta = new Vector2(tempContentBgSize.x * tempScreenHelper.widthTimesBestScreen, tempContentBgSize.y * tempScreenHelper.heightTimesBestScreen);
     }

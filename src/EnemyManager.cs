@@ -6,7 +6,7 @@ public class EnemyManager
     /// These fields are read from Game.instance the first time this class is touched, so
     /// Game.instance must exist by then.
     /// </summary>
-    private static NeedSaveData temp = Game.instance.GetData();
+    private static NeedSaveData needSaveData = Game.instance.GetData();
     private static GamingDataHelp tempGamingData = Game.instance.GetGamingData();
     private static ScreenHelp screenHelp = Game.instance.GetScreenHelp();
     public static GameObject[] allEnemy;
@@ -68,7 +68,7 @@ public class EnemyManager
         int i = Random.Range(1, 101);
         // Gap picked from score band and roll; e.g. score 35 with roll 70 gives 334, then screen
         // scaling.
-        tempGamingData.enemyNextDistance = temp.ThisLocalScore <= 33 ? (i <= 80 ? 550 : 334) : (temp.ThisLocalScore <= 40 ? (i <= 60 ? 550 : 334) : (temp.ThisLocalScore <= 50 ? (i <= 60 ? 500 : 334) : (temp.ThisLocalScore <= 63 ? (i <= 40 ? 500 : 310) : (i <= 30 ? 480 : 310))));
+        tempGamingData.enemyNextDistance = needSaveData.ThisLocalScore <= 33 ? (i <= 80 ? 550 : 334) : (needSaveData.ThisLocalScore <= 40 ? (i <= 60 ? 550 : 334) : (needSaveData.ThisLocalScore <= 50 ? (i <= 60 ? 500 : 334) : (needSaveData.ThisLocalScore <= 63 ? (i <= 40 ? 500 : 310) : (i <= 30 ? 480 : 310))));
         tempGamingData.enemyNextDistance *= screenHelp.heightTimesBestScreen;
     }
 }

@@ -20,10 +20,10 @@ public class LanguageHelper
                 allNeed[allSprites[i].name] = allSprites[i];
             }
         }
-        string he = Game.instance.GetData().language == "English" ? "EN" : "CN";
+        string suffix = Game.instance.GetData().language == "English" ? "EN" : "CN";
         for (int i = 0; i < all.Length; i++) {
             string str = all[i].sprite.name;
-            all[i].sprite = allNeed[str.Substring(0, str.Length - 2) + he];
+            all[i].sprite = allNeed[str.Substring(0, str.Length - 2) + suffix];
         }
 
     }

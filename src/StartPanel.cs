@@ -71,11 +71,11 @@ public class StartPanel : BaseView {
             return;
         }
         ScreenHelp _sh = Game.instance.GetScreenHelp();
-        float maxRate = Mathf.Min(_sh.widthTimesBestScreen, _sh.heightTimesBestScreen);
+        float scale = Mathf.Min(_sh.widthTimesBestScreen, _sh.heightTimesBestScreen);
         for (int i = 0; i < allTrans.Length; i++) {
             Transform trans = allTrans[i];
             trans.localPosition = new Vector3(trans.localPosition.x * _sh.widthTimesBestScreen, trans.localPosition.y * _sh.heightTimesBestScreen);
-            trans.GetComponent<RectTransform>().sizeDelta *= maxRate;
+            trans.GetComponent<RectTransform>().sizeDelta *= scale;
         }
     }
 

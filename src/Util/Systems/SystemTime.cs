@@ -52,8 +52,8 @@ namespace Util.Systems
         {
             // The epoch is converted to local time, so the input is expected to be local time such
             // as DateTime.Now.
-            System.DateTime now = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
-            TimeSpan  timeSpan = time.Subtract(now);
+            System.DateTime timeOrigin = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
+            TimeSpan  timeSpan = time.Subtract(timeOrigin);
             // The result is rounded to whole milliseconds, with halves rounded away from zero. For
             // example, 1.5 ms becomes 2.
             return (long)Math.Round(timeSpan.TotalMilliseconds, MidpointRounding.AwayFromZero);

@@ -71,9 +71,9 @@ namespace Util.Systems
         {
             lock (this)
             {
-                var TimeSpan = End - Begin;
-                Tm.Interval = Math.Max(Interval - TimeSpan.TotalSeconds * 1000, 1);
-                Begin = System.DateTime.Now - TimeSpan;
+                var elapsed = End - Begin;
+                Tm.Interval = Math.Max(Interval - elapsed.TotalSeconds * 1000, 1);
+                Begin = System.DateTime.Now - elapsed;
                 Tm.Enabled = true;
             }
         }
