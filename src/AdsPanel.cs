@@ -98,8 +98,7 @@ public class AdsPanel : BaseView
             timeText = thisTrans.Find("Content/Time").GetComponent<Text>();
             thisScore = thisTrans.Find("Content/Score").GetComponent<Text>();
 
-            Transform[] temp = thisTrans.GetComponentsInChildren<Transform>();
-            AdaptatioScreen(temp);
+            AdaptatioScreen(thisTrans.GetComponentsInChildren<Transform>());
             AdaptatioScreen(timeText.transform);
             AdaptatioScreen(thisScore.transform);
         }

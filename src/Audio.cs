@@ -15,8 +15,7 @@ public class Audio : MonoBehaviour {
     public void PlayAudio(AudioClip clip,float v,bool _isBG=false) {
         gameObject.SetActive(true);
         isBG = _isBG;
-        IEnumerator en = PlayAu(clip,v);
-        StartCoroutine(en);
+        StartCoroutine(PlayAu(clip,v));
     }
 
     /// <summary>

@@ -71,7 +71,6 @@ public class BgGround : MonoBehaviour, AllInterFace.IResurgenceGame, AllInterFac
         if (thisTrans == null)
         {
             gamingDataHelp = Game.instance.GetGamingData();
-            ScreenHelp temp = Game.instance.GetScreenHelp();
             thisTrans = this.transform;
             // Needs the name to end in a digit, or int.Parse throws.
             myCount = int.Parse(thisTrans.name.Substring(thisTrans.name.Length - 1)); 

@@ -21,15 +21,13 @@ namespace IxvaTra
         }
         public static AndroidJavaClass GetJavaClass(string className)
         {
-            var jc = new AndroidJavaClass(className);
-            return jc;
+            return new AndroidJavaClass(className);
         }
         public static AndroidJavaObject GetJavaObject(AndroidJavaClass jc, string objectName)
         {
             // GetStatic reads a static Java field by name, so objectName must match the Java field
             // exactly.
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>(objectName);    // java对象
-            return jo;
+            return jc.GetStatic<AndroidJavaObject>(objectName);    // java对象
         }
     }
 }

@@ -46,8 +46,7 @@ namespace IxvaTra
     /// <param name="data"></param>
     public void Send(InteractionData data)
     {
-      var task = JsonHelper.Serialize(data);
-      Send(task);
+      Send(JsonHelper.Serialize(data));
     }
     /// <summary>
     /// 发送

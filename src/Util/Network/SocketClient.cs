@@ -67,8 +67,7 @@ namespace Util.Network
             this.HasConnected = true;
             if (this.Status != null)
             {
-                IStatus t = Status;
-                t.OnState(NetworkEvent.Connected, new SocketEventInfo { DataType = typeof(String).ToString(), Data = "Connect sussess!" });
+                this.Status.OnState(NetworkEvent.Connected, new SocketEventInfo { DataType = typeof(String).ToString(), Data = "Connect sussess!" });
             }
             // Reading starts only after the Connected event has been raised.
             this.Read();
@@ -83,8 +82,7 @@ namespace Util.Network
             this.Close();
             if (this.Status != null)
             {
-                IStatus t = Status;
-                t.OnState(NetworkEvent.Disconnected, new SocketEventInfo { DataType = typeof(String).ToString(), Data = msg });
+                this.Status.OnState(NetworkEvent.Disconnected, new SocketEventInfo { DataType = typeof(String).ToString(), Data = msg });
             }
         }
     }

@@ -17,9 +17,7 @@ namespace Util.Systems
                 // A tick is 100 ns, so multiplying by 1e-7 gives seconds. For example, 10,000,000
                 // ticks is 1.0 s. This is local wall-clock time, so it moves when the system clock
                 // is changed.
-                long n = System.DateTime.Now.Ticks;
-                double t = n * 1e-7;
-                return t;
+                return System.DateTime.Now.Ticks * 1e-7;
             }
         }
         /// <summary>
@@ -75,10 +73,8 @@ namespace Util.Systems
             System.DateTime timeOrigin = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
             // Appending four zeros multiplies milliseconds by 10,000 to give ticks. For example,
             // 1500 ms becomes 15,000,000 ticks, which is 1.5 s.
-            long L = long.Parse(timeStamp + "0000");
-            TimeSpan toNow = new TimeSpan(L);//加上时间差距  
-            System.DateTime right = timeOrigin.Add(toNow);
-            return right;
+            TimeSpan toNow = new TimeSpan(long.Parse(timeStamp + "0000"));//加上时间差距  
+            return timeOrigin.Add(toNow);
         }
     }
 }

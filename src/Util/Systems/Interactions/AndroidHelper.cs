@@ -29,8 +29,7 @@ namespace Util.Systems.Interactions
 
         public static AndroidJavaClass GetJavaClass(string className)
         {
-            AndroidJavaClass jc = new AndroidJavaClass(className);
-            return jc;
+            return new AndroidJavaClass(className);
         }
 
         /// <summary>
@@ -39,8 +38,7 @@ namespace Util.Systems.Interactions
         /// </summary>
         public static AndroidJavaObject GetJavaObject(AndroidJavaClass jc, string objectName)
         {
-            AndroidJavaObject jb = jc.GetStatic<AndroidJavaObject>(objectName);
-            return jb;
+            return jc.GetStatic<AndroidJavaObject>(objectName);
         }
     }
 }

@@ -13,11 +13,9 @@ namespace Util.Systems.Task
         /// </summary>
         public static async void RunAsync(Action function, Action callback)
         {
-            await new Func<System.Threading.Tasks.Task>(() => {
-                return System.Threading.Tasks.Task.Run(() => {
-                    function();
-                });                
-            }).Invoke();
+            await System.Threading.Tasks.Task.Run(() => {
+                function();
+            });
             // This resumes on the caller's synchronization context, so the callback runs on the
             // Unity main thread when RunAsync was called from there.
             callback?.Invoke();
@@ -25,11 +23,9 @@ namespace Util.Systems.Task
 
         public static async void RunAsync<TResult>(Func<TResult> function, Action<TResult> callback)
         {
-            var result = await new Func<System.Threading.Tasks.Task<TResult>>(() => {
-                return System.Threading.Tasks.Task.Run<TResult>(() => {
-                    return function();
-                });
-            }).Invoke();
+            var result = await System.Threading.Tasks.Task.Run<TResult>(() => {
+                return function();
+            });
             callback?.Invoke(result);
         }
     }
