@@ -102,11 +102,10 @@ namespace IxvaTra
     }
     public static void ShowBanner(AdPosition position)
     {
-      // Each call destroys the banner shown before, then builds and loads a new one. The flag is
-      // reset so BannerIsReady stays false until that banner loads.
+      // Each call destroys the banner shown before, which resets the flag so BannerIsReady stays
+      // false until the new one loads, then builds and loads a new one.
       BannerPos = position;
       HideBanner();
-      HasReceiveBanner = false;
       LoadBanner();
     }
     public static void HideBanner()

@@ -154,15 +154,13 @@ namespace Util.Unity
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError(www.error);
-                www.Dispose();
             }
             else
             {
                 // The bundle is taken out before the WWW is disposed.
                 ab = www.assetBundle;                
-                www.Dispose();
-                www = null;
             }
+            www.Dispose();
             if (callback != null)
             {
                 callback(ab);
